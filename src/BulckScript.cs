@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class BulckScript : MonoBehaviour
+{
+    public AudioSource rumpHit;
+    void OnCollisionEnter(Collision other)
+    {
+
+        // Only pucks play the hit sound; other collisions are ignored.
+        if (other.gameObject.tag.Equals("Puck"))
+        {
+            print("rump!");
+            rumpHit.Play();
+        }
+    }
+}
