@@ -78,6 +78,7 @@ public class MenuController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        androidBackButton();
     }
 
     public void goToActoveGame()
