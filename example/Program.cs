@@ -24,7 +24,16 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
-            Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            try
+            {
+                Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            }
+            catch (Exception e)
+            {
+                // As the engine does, an exception is logged and the game goes on: a tap on a hidden
+                // button or a word that is not a number ends here.
+                Console.WriteLine((e.InnerException ?? e).GetType().Name + ": " + (e.InnerException ?? e).Message);
+            }
             // A frame with no time in it: a requested scene loads and a held key is read.
             Engine.Frame(0);
             Input.held.Clear();
@@ -70,7 +79,7 @@ public static class Program
     static void Tap(string methodName, string[] args)
     {
         MonoBehaviour controller = Engine.objects.Select(o => (MonoBehaviour)o.GetComponent<MenuController>() ?? o.GetComponent<ActiveGameController>()).First(c => c != null);
-        MethodInfo method = controller.GetType().GetMethod(methodName);
+        MethodInfo method = controller.GetType().GetMethod(methodName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
         if (method == null || method.GetParameters().Length != args.Length)
         {
             Console.WriteLine("no button for " + methodName + " " + string.Join(" ", args));
