@@ -181,7 +181,7 @@ public class MatchTests
     [Fact]
     public void TutorialShowsTheCatcherThenThePadsThenReturnsToTheMenu()
     {
-        string[] screens = Screens(Play("tap goToTutorialGame", "wait 2.1", "show", "wait 60", "hit catcher", "show", "wait 7", "show", "hit pads", "wait 3.9", "show", "wait 8", "show"));
+        string[] screens = Screens(Play("tap goToTutorialGame", "wait 2.1", "show", "wait 60", "hit catcher", "show", "wait 7", "show", "hit pads", "show", "wait 10", "show"));
         Assert.Contains("PanelCatcherHint\n", screens[1]);
         Assert.Contains("PanelPadsHint (hidden)", screens[1]);
         Assert.Contains("PanelCatcherHint (hidden)", screens[2]);
