@@ -251,6 +251,10 @@ using System.Text;using System.Linq;public class ActiveGameController : MonoBeha
 
     public void addGoalVal()
     {
+        // A puck still in flight when the match ended counts for nothing.
+        if (countOfCatches >= maxScore || countOfGoals >= maxScore) {
+            return;
+        }
         countOfGoals++;
         goalEffect.Play();
         // sounds needs at least five entries: index 3 here, and 0, 1 and 4 in addCatchVal.
@@ -301,7 +305,7 @@ using System.Text;using System.Linq;public class ActiveGameController : MonoBeha
 
     /// <summary>
     /// Each achievement is reported only while its PlayerPrefs key is absent. The callback writes
-    /// that key whatever success is, so later games skip it.
+    /// that key once the report succeeds, so later games skip it.
     /// </summary>
     void checkAchievements() 
     {
@@ -314,7 +318,7 @@ using System.Text;using System.Linq;public class ActiveGameController : MonoBeha
             Debug.Log("achievement_like_a_pro");
             Social.ReportProgress("CgkI14qiw-EOEAIQEA", 100.0, (bool success) => {
                 Debug.Log("achievement unlocked like a pro: " + success);
-                PlayerPrefs.SetString("CgkI14qiw-EOEAIQEA", "unlocked");
+                if (success) PlayerPrefs.SetString("CgkI14qiw-EOEAIQEA", "unlocked");
             });
         }
 
@@ -324,7 +328,7 @@ using System.Text;using System.Linq;public class ActiveGameController : MonoBeha
             Debug.Log("achievement_are_you_there");
             Social.ReportProgress("CgkI14qiw-EOEAIQEw", 100.0, (bool success) => {
                 Debug.Log("achievement unlocked are you there: " + success);
-                PlayerPrefs.SetString("CgkI14qiw-EOEAIQEw", "unlocked");
+                if (success) PlayerPrefs.SetString("CgkI14qiw-EOEAIQEw", "unlocked");
             });
         }
 
@@ -334,7 +338,7 @@ using System.Text;using System.Linq;public class ActiveGameController : MonoBeha
             Debug.Log("achievement_real_fan");
             Social.ReportProgress("CgkI14qiw-EOEAIQFA", 100.0, (bool success) => {
                 Debug.Log("achievement unlocked real fan: " + success);
-                PlayerPrefs.SetString("CgkI14qiw-EOEAIQFA", "unlocked");
+                if (success) PlayerPrefs.SetString("CgkI14qiw-EOEAIQFA", "unlocked");
             });
         }
         
@@ -344,7 +348,7 @@ using System.Text;using System.Linq;public class ActiveGameController : MonoBeha
             Debug.Log("achievement_terminator");
             Social.ReportProgress("CgkI14qiw-EOEAIQEg", 100.0, (bool success) => {
                 Debug.Log("achievement unlocked terminator: " + success);
-                PlayerPrefs.SetString("CgkI14qiw-EOEAIQEg", "unlocked");
+                if (success) PlayerPrefs.SetString("CgkI14qiw-EOEAIQEg", "unlocked");
             });
         }
 
@@ -369,7 +373,7 @@ using System.Text;using System.Linq;public class ActiveGameController : MonoBeha
             Debug.Log("achievement_nomad");
             Social.ReportProgress("CgkI14qiw-EOEAIQEQ", 100.0, (bool success) => {
                 Debug.Log("achievement unlocked nomad: " + success);
-                PlayerPrefs.SetString("CgkI14qiw-EOEAIQEQ", "unlocked");
+                if (success) PlayerPrefs.SetString("CgkI14qiw-EOEAIQEQ", "unlocked");
             });
         }
     }
@@ -461,6 +465,9 @@ using System.Text;using System.Linq;public class ActiveGameController : MonoBeha
 
     public void addCatchVal()
     {
+        if (countOfCatches >= maxScore || countOfGoals >= maxScore) {
+            return;
+        }
         saveEffect.Play();
         // Int Range excludes the maximum: the first call picks 0 or 1, and the second always picks
         // 4.

@@ -57,13 +57,14 @@ public class MenuController : MonoBehaviour
         if(curCountryIndex != -1) {
             chooseCountryPanel.SetActive(true);
             gpsPanel.SetActive(false);
+            contryButtons[curCountryIndex].interactable = false;
         }
         if (Social.localUser.authenticated) {
             loginButton.image.overrideSprite = gpsImage;
             Debug.Log("Logged in");
         }
-        countryStatsButton.gameObject.SetActive(false);
-        playButton.gameObject.SetActive(false);
+        countryStatsButton.gameObject.SetActive(curCountryIndex != -1);
+        playButton.gameObject.SetActive(curCountryIndex != -1);
         loginMsg.SetActive(false);
         Everyplay.ReadyForRecording += OnReadyForRecording;
         Authenticate();
@@ -138,7 +139,7 @@ public class MenuController : MonoBehaviour
 
         if (Social.localUser.authenticated)
         {
-            ((PlayGamesPlatform)Social.Active).ShowLeaderboardUI(curCountryID);
+            ((PlayGamesPlatform)Social.Active).ShowLeaderboardUI(id);
         }
         else
         {

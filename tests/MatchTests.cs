@@ -54,6 +54,16 @@ public class MatchTests
     }
 
     [Fact]
+    public void PuckArrivingAfterTheEndCountsNothing()
+    {
+        // Four pucks are out by 26 seconds; the fourth hit comes after the third save ended the match.
+        string output = Play(StartMatch, "wait 27", string.Concat(Enumerable.Repeat("hit catcher\n", 4)), "wait 5", "show");
+        Assert.Contains("ScoreTitle \"3:0\"", Screens(output)[1]);
+        Assert.Equal(1, Count(output, "GameAnalytics"));
+        Assert.Equal(1, Count(output, "games won"));
+    }
+
+    [Fact]
     public void ClipRecordsFromTheSecondSaveAndStopsAtEachPoint()
     {
         string output = Play(StartMatch, Points("catcher", 1), "show", Points("catcher", 1), "show", Points("goal", 1), "show", Points("catcher", 1), "wait 5", "show");
