@@ -54,7 +54,7 @@ public static class Program
                 Send(words[1], "OnMouseDrag", null);
                 return;
             case "hit" when words.Length == 2:
-                GameObject puck = Engine.objects.LastOrDefault(o => o.tag == "Puck" && o.GetComponent<PuchHandler>().isActive());
+                GameObject puck = Engine.objects.LastOrDefault(o => o.tag == "Puck" && o.GetComponent<PuckHandler>().isActive());
                 if (puck == null) Console.WriteLine("no active puck");
                 else Send(words[1], "OnCollisionEnter", new Collision { gameObject = puck });
                 return;
@@ -174,7 +174,7 @@ public static class Program
 
         // The prefab is an asset, not a part of the scene.
         GameObject puck = new GameObject("puck") { tag = "Puck" };
-        puck.AddComponent<PuchHandler>();
+        puck.AddComponent<PuckHandler>();
         puck.AddComponent<Rigidbody>();
         GameObject puck2 = new GameObject("puck2");
         puck2.transform.SetParent(puck.transform);
@@ -182,7 +182,7 @@ public static class Program
         Engine.objects.Remove(puck);
         Engine.objects.Remove(puck2);
 
-        PuckGugController gun = new GameObject("puckGun").AddComponent<PuckGugController>();
+        PuckGunController gun = new GameObject("puckGun").AddComponent<PuckGunController>();
         gun.transform.position = new Vector3(0, 0.5f, 12);
         gun.puck = puck;
         gun.gameController = game;

@@ -214,17 +214,17 @@ using System.Text;using System.Linq;public class ActiveGameController : MonoBeha
                 {
                     // Only the first tutorial shot uses tutorShoot1; every later one uses
                     // tutorShoot2.
-                    puckGun.GetComponent<PuckGugController>().tutorShoot1();
+                    puckGun.GetComponent<PuckGunController>().tutorShoot1();
                     isFirstPuck = false;
                 }
                 else
                 {
-                    puckGun.GetComponent<PuckGugController>().tutorShoot2();
+                    puckGun.GetComponent<PuckGunController>().tutorShoot2();
                 }
             }
             else
             {
-                puckGun.GetComponent<PuckGugController>().shoot();
+                puckGun.GetComponent<PuckGunController>().shoot();
             }
             yield return new WaitForSeconds(UnityEngine.Random.Range(minTimeWait, maxTimeWait));
         }

@@ -19,9 +19,9 @@ public class MissDetect : MonoBehaviour
     {
         // Disables each active puck once; pucks already disabled are skipped.
         if (other.gameObject.tag.Equals("Puck") &&
-            other.gameObject.GetComponent<PuchHandler>().isActive())
+            other.gameObject.GetComponent<PuckHandler>().isActive())
         {
-            other.gameObject.GetComponent<PuchHandler>().setDisable();
+            other.gameObject.GetComponent<PuckHandler>().setDisable();
         }
     }
 

@@ -10,9 +10,9 @@ public class ScoreDetect : MonoBehaviour
     {
         // Counts each active puck once: a save on the gear, a goal on the net.
         if (other.gameObject.tag.Equals("Puck") &&
-            other.gameObject.GetComponent<PuchHandler>().isActive())
+            other.gameObject.GetComponent<PuckHandler>().isActive())
         {
-            other.gameObject.GetComponent<PuchHandler>().setDisable();
+            other.gameObject.GetComponent<PuckHandler>().setDisable();
             if (isGoal)
             {
                 gameController.addGoalVal();

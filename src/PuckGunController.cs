@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class PuckGugController : MonoBehaviour
+public class PuckGunController : MonoBehaviour
 {
     public GameObject puck;
     public ActiveGameController gameController;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;using System.Linq;
-public class PuchHandler : MonoBehaviour
+public class PuckHandler : MonoBehaviour
 {
     private bool isEnable = true;
     /// <summary>
