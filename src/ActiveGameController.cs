@@ -74,7 +74,7 @@ using System.Text;using System.Linq;public class ActiveGameController : MonoBeha
     public Button noRateButton;
     public Button laterRateButton;
 
-    private int gamesPlayedForOneContryInARow;
+    private int gamesPlayedForOneCountryInARow;
 
     /// <summary>
     /// Keys must match MenuController.countries. The indexer throws KeyNotFoundException when
@@ -162,7 +162,7 @@ using System.Text;using System.Linq;public class ActiveGameController : MonoBeha
             });
     }
 
-    public bool getTutorModeStaus() {
+    public bool getTutorModeStatus() {
         return isTutorialMode;
     }
 
@@ -171,13 +171,13 @@ using System.Text;using System.Linq;public class ActiveGameController : MonoBeha
         catchTPanel.transform.GetChild(0).GetComponent<Image>().enabled = false;
     }
 
-    public void firsPuckComming() {
+    public void firstPuckComing() {
         // At 0.015 one game second lasts about 67 real seconds, which almost freezes play while
         // the hint is shown.
         Time.timeScale = 0.015f;
         catchTPanel.transform.GetChild(0).GetComponent<Image>().enabled = true;
     }
-    public void secondPuckComming() {
+    public void secondPuckComing() {
         Time.timeScale = 0.015f;
         padTPanel.transform.GetChild(0).GetComponent<Image>().enabled = true;
     }
@@ -295,8 +295,8 @@ using System.Text;using System.Linq;public class ActiveGameController : MonoBeha
             shareButton.gameObject.SetActive(false);
         }
         // Instance field, so the run restarts at 0 each time the scene loads.
-        gamesPlayedForOneContryInARow++;
-        Debug.Log("games played: " + gamesPlayedForOneContryInARow);
+        gamesPlayedForOneCountryInARow++;
+        Debug.Log("games played: " + gamesPlayedForOneCountryInARow);
         // Only the key's presence matters; the nomad check needs one for every country ID.
         PlayerPrefs.SetString(MenuController.curCountryID, "true");
         checkAchievements();
@@ -333,7 +333,7 @@ using System.Text;using System.Linq;public class ActiveGameController : MonoBeha
         }
 
         // real fan achievement
-        if (!PlayerPrefs.HasKey("CgkI14qiw-EOEAIQFA") && gamesPlayedForOneContryInARow == 10) {
+        if (!PlayerPrefs.HasKey("CgkI14qiw-EOEAIQFA") && gamesPlayedForOneCountryInARow == 10) {
             // Equality means it fires exactly on the tenth match since the scene loaded.
             Debug.Log("achievement_real_fan");
             Social.ReportProgress("CgkI14qiw-EOEAIQFA", 100.0, (bool success) => {

@@ -19,13 +19,13 @@ public class PuckGunController : MonoBehaviour
     public void tutorShoot1()
     {
         fire(catcher.position);
-        gameController.firsPuckComming();
+        gameController.firstPuckComing();
     }
 
     public void tutorShoot2()
     {
         fire(pads.position);
-        gameController.secondPuckComming();
+        gameController.secondPuckComing();
     }
 
     void fire(Vector3 target)

@@ -21,7 +21,7 @@ public class ScoreDetect : MonoBehaviour
             {
                 gameController.addCatchVal();
             }
-            if (gameController.getTutorModeStaus())
+            if (gameController.getTutorModeStatus())
             {
                 gameController.endOfTutPart();
             }
