@@ -2,15 +2,11 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using AppodealAds.Unity.Api;
-using UnityEngine.Networking;
-using UnityStandardAssets.ImageEffects;
-using System;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using GameAnalyticsSDK;
 using System.Collections.Generic;
-using System.Xml.Serialization;
-using System.Text;using System.Linq;public class ActiveGameController : MonoBehaviour
+public class ActiveGameController : MonoBehaviour
 {
     /// <summary>
     /// Runs one match scene: fires pucks, counts saves and goals, ends the match when either count

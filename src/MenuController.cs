@@ -1,11 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System.Collections.Generic;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 using System.Collections;
 using AppodealAds.Unity.Api;
-using UnityStandardAssets.ImageEffects;using System;using System.Linq;
 /// <summary>
 /// Start-menu scene: ad setup, Google Play Games sign-in, country choice, and leaderboard or
 /// achievement screens.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngineInternal;
-using System;
 public class MissDetect : MonoBehaviour
 {
     // Use this for initialization

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System;using System.Linq;
 public class PuckHandler : MonoBehaviour
 {
     private bool isEnable = true;

@@ -515,8 +515,3 @@ namespace UnityEngine.UI
         public Image image { get { return GetComponent<Image>(); } }
     }
 }
-
-// Named in the scripts' using directives only.
-namespace UnityEngine.Networking { class Placeholder { } }
-namespace UnityEngineInternal { class Placeholder { } }
-namespace UnityStandardAssets.ImageEffects { class Placeholder { } }
