@@ -172,7 +172,7 @@ public class MenuController : MonoBehaviour
         curCountryIndex = index;
         curCountryID = countries[index];
         for (int i = 0; i < contryButtons.Length; i++) {
-            contryButtons[i].interactable = i == index ? false : true;
+            contryButtons[i].interactable = i != index;
         }
         playButton.gameObject.SetActive(true);
         countryStatsButton.gameObject.SetActive(true);
